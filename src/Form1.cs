@@ -1,5 +1,6 @@
 using Microsoft.VisualBasic;
 using System;
+using System.Configuration;
 using System.IO;
 using System.Net;
 using System.Runtime.CompilerServices;
@@ -13,13 +14,14 @@ namespace WindowsApplication1
     public partial class Form1 : Form
     {
         private const int INTERNET_COOKIE_HTTPONLY = 0x2000;
+        private static readonly string LoginUrl = ConfigurationManager.AppSettings["LoginUrl"], PortalUrl = ConfigurationManager.AppSettings["PortalUrl"];
 
         [DllImport("wininet.dll", CharSet = CharSet.Auto, SetLastError = true)]
         private static extern bool InternetGetCookieEx(string pchURL, string pchCookieName, StringBuilder pchCookieData, ref uint pcchCookieData, int dwFlags, IntPtr lpReserved);
 
         private void Form1_Load(object sender, EventArgs e)
         {
-            WebBrowser1.Navigate("https://cfdiau.sat.gob.mx/nidp/app/login?id=SATUPCFDiCon&sid=0&option=credential&sid=0");
+            WebBrowser1.Navigate(LoginUrl);
             TextBox1.Focus();
         }
 
@@ -32,7 +34,7 @@ namespace WindowsApplication1
                 if (HtmlElement_Temp.GetAttribute("id") == "btnCert")
                 {
                     Interaction.MsgBox("Error en el usuario o contraseña, espere a que cargue de nuevo la página para que pueda capturar los datos correctos", MsgBoxStyle.Information, "Descarga Masiva de XML");
-                    WebBrowser1.Navigate("https://cfdiau.sat.gob.mx/nidp/app/login?id=SATUPCFDiCon&sid=0&option=credential&sid=0");
+                    WebBrowser1.Navigate(LoginUrl);
                     TextBox1.Text = "";
                     TextBox2.Text = "";
                     TextBox1.Focus();
@@ -52,7 +54,7 @@ namespace WindowsApplication1
             WebBrowser1.Document.GetElementById("submit").InvokeMember("click");
             // The list page is requested right after submit, relying on the login cookie already
             // being set.
-            WebBrowser1.Navigate("https://portalcfdi.facturaelectronica.sat.gob.mx/ConsultaReceptor.aspx");
+            WebBrowser1.Navigate(PortalUrl + "ConsultaReceptor.aspx");
         }
 
         public bool ValidateCertificate(object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors)
@@ -113,7 +115,7 @@ namespace WindowsApplication1
                     // "Datos=". For example, "?" at 11 and "','" at 40 give start 11 and length
                     // 28, which covers 0-based 11 through 38. That stops just before the quote.
                     GetAttribute = GetAttribute.Substring(Primera_Posicion, checked(Ultima_Posicion - Primera_Posicion - 1));
-                    GetAttribute = @"https://portalcfdi.facturaelectronica.sat.gob.mx/RecuperaCfdi.aspx?" + GetAttribute;
+                    GetAttribute = PortalUrl + "RecuperaCfdi.aspx?" + GetAttribute;
                     ListBox1.Items.Add((object)GetAttribute);
                 }
             }
