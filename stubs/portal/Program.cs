@@ -63,6 +63,8 @@ namespace Portal
             switch (request.Url.AbsolutePath)
             {
                 case LoginPath when request.HttpMethod == "POST":
+                    // A new login ends the session that the browser had.
+                    Sessions.TryRemove(request.Cookies["sesion"]?.Value ?? "", out rfc);
                     var form = HttpUtility.ParseQueryString(new StreamReader(request.InputStream).ReadToEnd());
                     var user = form["Ecom_User_ID"] ?? "";
                     if (Accounts.TryGetValue(user, out var password) && password == form["Ecom_Password"])
