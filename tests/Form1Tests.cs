@@ -43,7 +43,11 @@ namespace WindowsApplication1.Tests
                     foreach (var dialog in Application.OpenForms.Cast<Form>().Where(f => f != form && f.Visible).ToList())
                     {
                         texts.Add((string)dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(dialog) ?? dialog.Text);
-                        Controls(dialog).OfType<Button>().First(b => b.Text == "OK").PerformClick();
+                        var ok = Controls(dialog).OfType<Button>().FirstOrDefault(b => b.Text == "OK");
+                        if (ok != null)
+                            ok.PerformClick();
+                        else
+                            dialog.Close();
                     }
                 };
                 timer.Start();
