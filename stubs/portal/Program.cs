@@ -30,7 +30,7 @@ namespace Portal
             Thread.Sleep(Timeout.Infinite);
         }
 
-        public static HttpListener Start(int port)
+        public static void Start(int port)
         {
             Data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
             Accounts = File.ReadAllLines(Path.Combine(Data, "cuentas.txt")).Select(l => l.Split(' ')).Where(a => a.Length == 2).ToDictionary(a => a[0], a => a[1]);
@@ -47,7 +47,6 @@ namespace Portal
                     finally { context.Response.Close(); }
                 }
             }) { IsBackground = true }.Start();
-            return listener;
         }
 
         private static string Attribute(string file, string element, string name)
@@ -59,12 +58,13 @@ namespace Portal
 
         private static void Serve(HttpListenerRequest request, HttpListenerResponse response)
         {
-            Sessions.TryGetValue(request.Cookies["sesion"]?.Value ?? "", out var rfc);
+            var cookie = request.Cookies["sesion"]?.Value ?? "";
+            Sessions.TryGetValue(cookie, out var rfc);
             switch (request.Url.AbsolutePath)
             {
                 case LoginPath when request.HttpMethod == "POST":
                     // A new login ends the session that the browser had.
-                    Sessions.TryRemove(request.Cookies["sesion"]?.Value ?? "", out rfc);
+                    Sessions.TryRemove(cookie, out rfc);
                     var form = HttpUtility.ParseQueryString(new StreamReader(request.InputStream).ReadToEnd());
                     var user = form["Ecom_User_ID"] ?? "";
                     if (Accounts.TryGetValue(user, out var password) && password == form["Ecom_Password"])
