@@ -15,6 +15,7 @@ namespace WindowsApplication1
     {
         private const int INTERNET_COOKIE_HTTPONLY = 0x2000;
         private static readonly string LoginUrl = ConfigurationManager.AppSettings["LoginUrl"], PortalUrl = ConfigurationManager.AppSettings["PortalUrl"];
+        private bool Login_Enviado;
 
         [DllImport("wininet.dll", CharSet = CharSet.Auto, SetLastError = true)]
         private static extern bool InternetGetCookieEx(string pchURL, string pchCookieName, StringBuilder pchCookieData, ref uint pcchCookieData, int dwFlags, IntPtr lpReserved);
@@ -52,9 +53,9 @@ namespace WindowsApplication1
             WebBrowser1.Document.GetElementById("Ecom_User_ID").SetAttribute("value", TextBox1.Text);
             WebBrowser1.Document.GetElementById("Ecom_Password").SetAttribute("value", TextBox2.Text);
             WebBrowser1.Document.GetElementById("submit").InvokeMember("click");
-            // The list page is requested right after submit, relying on the login cookie already
-            // being set.
-            WebBrowser1.Navigate(PortalUrl + "ConsultaReceptor.aspx");
+            // The list page is requested once the page that the submit loads has completed
+            // (WebBrowser1_DocumentCompleted), as navigating now would cancel the submit.
+            Login_Enviado = true;
         }
 
         public bool ValidateCertificate(object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors)
@@ -234,6 +235,15 @@ namespace WindowsApplication1
 
         private void WebBrowser1_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
+            // The login has set its cookie unless the portal answered with its login choice (btnCert).
+            if (Login_Enviado)
+            {
+                Login_Enviado = false;
+                if (WebBrowser1.Document.GetElementById("btnCert") == null)
+                {
+                    WebBrowser1.Navigate(PortalUrl + "ConsultaReceptor.aspx");
+                }
+            }
         }
 
         /// <summary>

@@ -52,6 +52,8 @@ namespace WindowsApplication1.Tests
                 };
                 timer.Start();
                 Get<Button>(form, button).PerformClick();
+                // What the click left queued, such as a form's submission, runs now.
+                Application.DoEvents();
             }
 
             return texts;

@@ -159,9 +159,9 @@ namespace Mono.WebKit
             var data = string.Join("&", fields.Select(input => Uri.EscapeDataString(input.GetAttribute("name")) + "=" + Uri.EscapeDataString(input.GetAttribute("value"))));
             var action = new Uri(document.url, HtmlEntity.DeEntitize(form.GetAttributeValue("action", "")));
             if (form.GetAttributeValue("method", "get").ToLowerInvariant() == "post")
-                document.browser.Open(action, data);
+                document.browser.Submit(action, data);
             else
-                document.browser.Open(new UriBuilder(action) { Query = data }.Uri, null);
+                document.browser.Submit(new UriBuilder(action) { Query = data }.Uri, null);
         }
 
         private static bool Sent(Element input)

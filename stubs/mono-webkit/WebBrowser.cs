@@ -1,12 +1,14 @@
 // Stands in for the browser engine, which is Internet Explorer on Windows. Mono's WebBrowser loads
 // it as the assembly "mono-webkit" when MONO_BROWSER_ENGINE=webkit. It draws nothing: it fetches
 // pages over HTTP with the cookies of the WinINet stand-in (../wininet), parses them into a DOM with
-// HtmlAgilityPack and raises the load events. A load is complete when Go returns.
+// HtmlAgilityPack and raises the load events. A load is complete when Go returns; a form that a
+// click sends is loaded once the code that clicked has returned, unless another load starts first.
 using System;
 using System.IO;
 using System.Net;
 using System.Runtime.InteropServices;
 using System.Text;
+using System.Threading;
 using Mono.WebBrowser;
 using Mono.WebBrowser.DOM;
 using static Mono.WebKit.Node;
@@ -26,6 +28,7 @@ namespace Mono.WebKit
         private static extern int InternetSetCookieEx(string url, string name, string data, int flags, IntPtr reserved);
 
         private Document document;
+        private int loads;
 
         public IDocument Document => document;
         public bool Initialized { get; private set; }
@@ -61,10 +64,18 @@ namespace Mono.WebKit
                 Open(document.url, null);
         }
 
+        // As a browser does, the form is sent after the click's script has returned, on the UI thread.
+        internal void Submit(Uri url, string form)
+        {
+            var load = loads;
+            SynchronizationContext.Current.Post(state => { if (load == loads) Open(url, form); }, null);
+        }
+
         // Requests the url (a POST of form when it is given), follows redirects, and shows the answer:
         // the page, the error status's page, or an error page when nothing answers.
         internal void Open(Uri url, string form)
         {
+            loads++;
             LoadStarted?.Invoke(this, new LoadStartedEventArgs(url.AbsoluteUri, null));
             string html;
             try
