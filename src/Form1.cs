@@ -152,33 +152,44 @@ namespace WindowsApplication1
                 // If an element has several UUID attributes, the last one read wins. UUID is not
                 // cleared between files, so a file with no UUID attribute keeps the previous
                 // file's value.
-                while (LeerXML.Read())
+                try
                 {
-                    switch (LeerXML.NodeType)
+                    while (LeerXML.Read())
                     {
-                        case XmlNodeType.Element:
-                            {
-                                if (LeerXML.HasAttributes)
+                        switch (LeerXML.NodeType)
+                        {
+                            case XmlNodeType.Element:
                                 {
-                                    while (LeerXML.MoveToNextAttribute())
+                                    if (LeerXML.HasAttributes)
                                     {
-                                        if (LeerXML.Name == "UUID")
+                                        while (LeerXML.MoveToNextAttribute())
                                         {
-                                            UUID = LeerXML.Value;
+                                            if (LeerXML.Name == "UUID")
+                                            {
+                                                UUID = LeerXML.Value;
+                                            }
                                         }
                                     }
-                                }
 
-                                break;
-                            }
+                                    break;
+                                }
+                        }
                     }
                 }
+                catch (XmlException)
+                {
+                    // A file that is not XML, or not well-formed, keeps its name.
+                    continue;
+                }
+                finally
+                {
+                    LeerXML.Close();
+                }
 
-                LeerXML.Close();
-                // The rename is skipped when the UUID has characters not allowed in file names, or
-                // when a file with that name already exists. A duplicate then stays under its
-                // numeric name.
-                if (UUID.IndexOfAny(Path.GetInvalidFileNameChars()) < 0 && !System.IO.File.Exists(TextBox3.Text.Trim() + @"\" + UUID + ".xml"))
+                // The rename is skipped when no UUID was found, when the UUID has characters not
+                // allowed in file names, or when a file with that name already exists. A duplicate
+                // then stays under its numeric name.
+                if (UUID != "" && UUID.IndexOfAny(Path.GetInvalidFileNameChars()) < 0 && !System.IO.File.Exists(TextBox3.Text.Trim() + @"\" + UUID + ".xml"))
                 {
                     Microsoft.VisualBasic.FileSystem.Rename(Ruta_Archivo, TextBox3.Text.Trim() + @"\" + UUID + ".xml");
                 }

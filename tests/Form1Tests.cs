@@ -126,6 +126,8 @@ namespace WindowsApplication1.Tests
         public void DescargarSavesEachCfdiUnderItsUuid()
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+            // A file of the user's that is not XML keeps its name.
+            File.WriteAllText(Path.Combine(folder, "notas.txt"), "compras");
             using (var form = Start())
             {
                 LogIn(form, Password);
@@ -135,11 +137,11 @@ namespace WindowsApplication1.Tests
                 var data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
                 Assert.Equal(File.ReadAllText(Path.Combine(data, "cfdi1.xml")), File.ReadAllText(Path.Combine(folder, "6F2C1A3E-8B4D-4E21-9C7A-2D5B3E8F1A04.xml")));
                 Assert.Equal(File.ReadAllText(Path.Combine(data, "cfdi2.xml")), File.ReadAllText(Path.Combine(folder, "A93D0B7C-15E2-4F6A-8D31-C4B27E90F5D6.xml")));
-                Assert.Equal(2, Directory.GetFiles(folder).Length);
+                Assert.Equal(3, Directory.GetFiles(folder).Length);
 
                 // Again into the same folder: the UUID names are taken, so the new files keep theirs.
                 Click(form, "Button2");
-                Assert.Equal(new[] { "1.xml", "2.xml", "6F2C1A3E-8B4D-4E21-9C7A-2D5B3E8F1A04.xml", "A93D0B7C-15E2-4F6A-8D31-C4B27E90F5D6.xml" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n));
+                Assert.Equal(new[] { "1.xml", "2.xml", "6F2C1A3E-8B4D-4E21-9C7A-2D5B3E8F1A04.xml", "A93D0B7C-15E2-4F6A-8D31-C4B27E90F5D6.xml", "notas.txt" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n));
             }
         }
 
