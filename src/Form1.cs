@@ -3,7 +3,6 @@ using System;
 using System.Configuration;
 using System.IO;
 using System.Net;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
@@ -67,9 +66,8 @@ namespace WindowsApplication1
         {
             try
             {
-                var argfolderDescription = " Seleccionar una carpeta ";
                 FolderBrowserDialog1.Reset();
-                FolderBrowserDialog1.Description = argfolderDescription;
+                FolderBrowserDialog1.Description = " Seleccionar una carpeta ";
                 // The dialog starts in the user's Documents folder each time because Reset clears
                 // the previous choice.
                 FolderBrowserDialog1.SelectedPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
@@ -88,7 +86,6 @@ namespace WindowsApplication1
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoOptimization | MethodImplOptions.NoInlining)]
         private void Button2_Click(object sender, EventArgs e)
         {
             // Whitespace-only paths count as empty, and the path is trimmed wherever it is used.
@@ -98,26 +95,24 @@ namespace WindowsApplication1
                 return;
             }
 
-            var HtmlDocument = WebBrowser1.Document;
-            var Images = HtmlDocument.Images;
             ListBox1.Items.Clear();
-            foreach (HtmlElement HtmlElement_Temp in Images)
+            foreach (HtmlElement HtmlElement_Temp in WebBrowser1.Document.Images)
             {
                 string GetAttribute = HtmlElement_Temp.GetAttribute("id");
                 if (GetAttribute == "BtnDescarga")
                 {
                     // Double quotes are stripped first so the markers below match whatever quoting
                     // the portal uses in the onclick markup.
-                    GetAttribute = Strings.Replace(HtmlElement_Temp.OuterHtml, "\"", "", 1, -1, CompareMethod.Binary);
+                    GetAttribute = Strings.Replace(HtmlElement_Temp.OuterHtml, "\"", "");
                     // InStr is 1-based and returns 0 when a marker is absent. In that case the
                     // Substring below gets a negative or wrong range and throws.
-                    int Primera_Posicion = Strings.InStr(GetAttribute, "?Datos=", CompareMethod.Binary), Ultima_Posicion = Strings.InStr(GetAttribute, "','Recuperacion')", CompareMethod.Binary);
+                    int Primera_Posicion = Strings.InStr(GetAttribute, "?Datos="), Ultima_Posicion = Strings.InStr(GetAttribute, "','Recuperacion')");
                     // The 1-based position of "?" used as a 0-based start lands on the "D" of
                     // "Datos=". For example, "?" at 11 and "','" at 40 give start 11 and length
                     // 28, which covers 0-based 11 through 38. That stops just before the quote.
-                    GetAttribute = GetAttribute.Substring(Primera_Posicion, checked(Ultima_Posicion - Primera_Posicion - 1));
+                    GetAttribute = GetAttribute.Substring(Primera_Posicion, Ultima_Posicion - Primera_Posicion - 1);
                     GetAttribute = PortalUrl + "RecuperaCfdi.aspx?" + GetAttribute;
-                    ListBox1.Items.Add((object)GetAttribute);
+                    ListBox1.Items.Add(GetAttribute);
                 }
             }
 
@@ -125,14 +120,12 @@ namespace WindowsApplication1
             // The session lives in the WebBrowser's WinINet cookie store, so it is copied onto the
             // WebClient request. Without it the portal would not serve the XML.
             WC.Headers.Add(HttpRequestHeader.Cookie, GetGlobalCookies(WebBrowser1.Document.Url.ToString()));
-            int I;
             int Control_de_archivo = 0;
-            int loopTo = checked(ListBox1.Items.Count - 1);
-            for (I = 0; I <= loopTo; I++)
+            for (int I = 0; I < ListBox1.Items.Count; I++)
             {
                 // After the loop this holds the number of downloads, or 0 if no download button
                 // was found.
-                Control_de_archivo = checked(I + 1);
+                Control_de_archivo = I + 1;
                 string Archivo = ListBox1.Items[I].ToString().Trim();
                 // Files are saved as 1.xml, 2.xml, … and overwrite any same-named files from an
                 // earlier run.
@@ -203,7 +196,7 @@ namespace WindowsApplication1
             // The cookie buffer holds 0x2000 (8192) characters. datalen goes in as that capacity
             // and comes back as the length written, so it must be reset before any second call.
             uint datalen = INTERNET_COOKIE_HTTPONLY;
-            var cookieData = new StringBuilder(checked((int)datalen));
+            var cookieData = new StringBuilder((int)datalen);
             // INTERNET_COOKIE_HTTPONLY is needed to include HttpOnly session cookies, which the
             // page script cannot see but RecuperaCfdi.aspx requires. The method returns null when
             // the call fails or finds no cookie.
