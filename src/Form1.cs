@@ -25,13 +25,13 @@ namespace WindowsApplication1
             TextBox1.Focus();
         }
 
-        private void WebBrowser_Navigated()
+        private void CheckLoginRejected()
         {
-            foreach (HtmlElement HtmlElement_Temp in WebBrowser1.Document.GetElementsByTagName("input"))
+            foreach (HtmlElement Elemento in WebBrowser1.Document.GetElementsByTagName("input"))
             {
                 // A page with btnCert means the credential login was rejected and the portal
                 // returned to its login choice, so the fields are cleared and login restarts.
-                if (HtmlElement_Temp.GetAttribute("id") == "btnCert")
+                if (Elemento.GetAttribute("id") == "btnCert")
                 {
                     Interaction.MsgBox("Error en el usuario o contraseña, espere a que cargue de nuevo la página para que pueda capturar los datos correctos", MsgBoxStyle.Information, "Descarga Masiva de XML");
                     WebBrowser1.Navigate(LoginUrl);
@@ -46,7 +46,7 @@ namespace WindowsApplication1
         {
             // This callback affects WebClient and other System.Net traffic only, not the embedded
             // browser. It accepts a certificate only when there are no policy errors.
-            System.Net.ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(ValidateCertificate);
+            ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(ValidateCertificate);
             // These element ids are those of the portal's login form. If the page has not finished
             // loading, GetElementById returns null and this throws.
             WebBrowser1.Document.GetElementById("Ecom_User_ID").SetAttribute("value", TextBox1.Text);
@@ -96,27 +96,27 @@ namespace WindowsApplication1
             }
 
             ListBox1.Items.Clear();
-            foreach (HtmlElement HtmlElement_Temp in WebBrowser1.Document.Images)
+            foreach (HtmlElement Elemento in WebBrowser1.Document.Images)
             {
-                string GetAttribute = HtmlElement_Temp.GetAttribute("id");
-                if (GetAttribute == "BtnDescarga")
+                string Texto = Elemento.GetAttribute("id");
+                if (Texto == "BtnDescarga")
                 {
                     // Double quotes are stripped first so the markers below match whatever quoting
                     // the portal uses in the onclick markup.
-                    GetAttribute = Strings.Replace(HtmlElement_Temp.OuterHtml, "\"", "");
+                    Texto = Strings.Replace(Elemento.OuterHtml, "\"", "");
                     // InStr is 1-based and returns 0 when a marker is absent. In that case the
                     // Substring below gets a negative or wrong range and throws.
-                    int Primera_Posicion = Strings.InStr(GetAttribute, "?Datos="), Ultima_Posicion = Strings.InStr(GetAttribute, "','Recuperacion')");
+                    int Primera_Posicion = Strings.InStr(Texto, "?Datos="), Ultima_Posicion = Strings.InStr(Texto, "','Recuperacion')");
                     // The 1-based position of "?" used as a 0-based start lands on the "D" of
                     // "Datos=". For example, "?" at 11 and "','" at 40 give start 11 and length
                     // 28, which covers 0-based 11 through 38. That stops just before the quote.
-                    GetAttribute = GetAttribute.Substring(Primera_Posicion, Ultima_Posicion - Primera_Posicion - 1);
-                    GetAttribute = PortalUrl + "RecuperaCfdi.aspx?" + GetAttribute;
-                    ListBox1.Items.Add(GetAttribute);
+                    Texto = Texto.Substring(Primera_Posicion, Ultima_Posicion - Primera_Posicion - 1);
+                    Texto = PortalUrl + "RecuperaCfdi.aspx?" + Texto;
+                    ListBox1.Items.Add(Texto);
                 }
             }
 
-            var WC = new System.Net.WebClient();
+            var WC = new WebClient();
             // The session lives in the WebBrowser's WinINet cookie store, so it is copied onto the
             // WebClient request. Without it the portal would not serve the XML.
             WC.Headers.Add(HttpRequestHeader.Cookie, GetGlobalCookies(WebBrowser1.Document.Url.ToString()));
@@ -182,7 +182,7 @@ namespace WindowsApplication1
                 // The rename is skipped when no UUID was found, when the UUID has characters not
                 // allowed in file names, or when a file with that name already exists. A duplicate
                 // then stays under its numeric name.
-                if (UUID != "" && UUID.IndexOfAny(Path.GetInvalidFileNameChars()) < 0 && !System.IO.File.Exists(TextBox3.Text.Trim() + @"\" + UUID + ".xml"))
+                if (UUID != "" && UUID.IndexOfAny(Path.GetInvalidFileNameChars()) < 0 && !File.Exists(TextBox3.Text.Trim() + @"\" + UUID + ".xml"))
                 {
                     Microsoft.VisualBasic.FileSystem.Rename(Ruta_Archivo, TextBox3.Text.Trim() + @"\" + UUID + ".xml");
                 }
@@ -214,20 +214,20 @@ namespace WindowsApplication1
         {
             WebBrowser1.Document.GetElementById("ctl00_MainContent_RdoFechas").SetAttribute("checked", "checked");
             WebBrowser1.Document.GetElementById("ctl00_MainContent_RdoFechas").InvokeMember("click");
-            foreach (HtmlElement HtmlElement_Temp in WebBrowser1.Document.GetElementsByTagName("select"))
+            foreach (HtmlElement Elemento in WebBrowser1.Document.GetElementsByTagName("select"))
             {
-                if (HtmlElement_Temp.GetAttribute("id") == "DdlAnio")
+                if (Elemento.GetAttribute("id") == "DdlAnio")
                 {
-                    Interaction.MsgBox(HtmlElement_Temp.GetAttribute("value"), MsgBoxStyle.OkOnly);
+                    Interaction.MsgBox(Elemento.GetAttribute("value"), MsgBoxStyle.OkOnly);
                     var Anio = DateTimePicker1.Value.Year;
                     Interaction.MsgBox(Anio.ToString(), MsgBoxStyle.OkOnly);
-                    HtmlElement_Temp.SetAttribute("selected", "selected");
-                    HtmlElement_Temp.SetAttribute("selected", "true");
-                    HtmlElement_Temp.SetAttribute("value", DateTimePicker1.Value.Year.ToString());
-                    HtmlElement_Temp.SetAttribute("selected", "selected");
-                    HtmlElement_Temp.SetAttribute("selected", "true");
-                    HtmlElement_Temp.InvokeMember("onChange");
-                    HtmlElement_Temp.SetAttribute("selecetedIndex", HtmlElement_Temp.GetAttribute("Index"));
+                    Elemento.SetAttribute("selected", "selected");
+                    Elemento.SetAttribute("selected", "true");
+                    Elemento.SetAttribute("value", DateTimePicker1.Value.Year.ToString());
+                    Elemento.SetAttribute("selected", "selected");
+                    Elemento.SetAttribute("selected", "true");
+                    Elemento.InvokeMember("onChange");
+                    Elemento.SetAttribute("selecetedIndex", Elemento.GetAttribute("Index"));
                 }
             }
 
@@ -254,6 +254,6 @@ namespace WindowsApplication1
         /// This runs on every DocumentCompleted, including frames, so the btnCert check repeats for
         /// each load.
         /// </summary>
-        private void WebBrowser1_DocumentCompleted1(object sender, WebBrowserDocumentCompletedEventArgs e) => WebBrowser_Navigated();
+        private void WebBrowser1_DocumentCompleted1(object sender, WebBrowserDocumentCompletedEventArgs e) => CheckLoginRejected();
     }
 }
