@@ -10,7 +10,7 @@ using Xunit;
 
 namespace WindowsApplication1.Tests
 {
-    // The jobs, through Form1 as Program starts it, on the SAT portal stand-in that App.config names.
+    // What a user does, through Form1 as Program starts it, on the SAT portal stand-in that App.config names.
     public class Form1Tests
     {
         private const string Rfc = "MOPE800101AB1", Password = "Pedro.2026";
